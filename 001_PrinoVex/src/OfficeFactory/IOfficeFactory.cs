@@ -1,0 +1,7 @@
+namespace PrinoVex.OfficeFactory
+{
+    public abstract class IOfficeFactory
+    {
+        public abstract PrinoVex.Office.IOffice.IOfficeReader CreateInstance(string p_strFilePath);
+    }
+}

@@ -195,7 +195,7 @@ namespace OfficeRecoveryUIComponent.AxContainer
                 return;
             }
 
-            if (p_strProductName.Contains("Word") || p_strProductName.Contains("PPTX"))
+            if (p_strProductName.Contains("Word") || p_strProductName.Contains("DOCX"))
             {
                 MsWordInstance.WindowState = Microsoft.Office.Interop.Word.WdWindowState.wdWindowStateMaximize;
                 MsWordInstance.Visible = true;
@@ -411,6 +411,69 @@ namespace OfficeRecoveryUIComponent.AxContainer
             {
                 Common.LogFile.Error(ex.Message);
                 Common.LogFile.Error(ex.StackTrace);
+            }
+        }
+
+        /// <summary>
+        /// Starts PowerPoint as OpenWorkbook starts Excel, then opens the presentation in it. A
+        /// file that can't be opened is logged and turned into the preview error that OpenFile
+        /// passes on.
+        /// </summary>
+        public void OpenPresentation(string p_strFileName)
+        {
+            try
+            {
+                CloseProduct(ConfigurationSettings.GetProductName());
+
+                if (!m_boolInitialized)
+                {
+                    Initialize(ConfigurationSettings.GetProductName(), true);
+                    MsPowerPointInstance.WindowBeforeDoubleClick += MsPowerPointInstance_WindowBeforeDoubleClick;
+                    MsPowerPointInstance.WindowBeforeRightClick += MsPowerPointInstance_WindowBeforeRightClick;
+                }
+
+                Presentations = MsPowerPointInstance.Presentations;
+                Presentation = Presentations.Open(p_strFileName);
+                OnProgressUpdate(100);
+            }
+            catch (Exception ex)
+            {
+                Common.LogFile.Error(ex.Message);
+                Common.LogFile.Error(ex.StackTrace);
+                throw new Exception("An error was encountered while generating a preview.");
+            }
+        }
+
+        /// <summary>
+        /// Initialize's Word branch takes the application, the document and its window as they
+        /// are, so Word is started and the document opened here before it runs. A file that can't
+        /// be opened is logged and turned into the preview error that OpenFile passes on.
+        /// </summary>
+        public void OpenDocument(string p_strFileName)
+        {
+            try
+            {
+                CloseProduct(ConfigurationSettings.GetProductName());
+
+                if (!m_boolInitialized)
+                {
+                    var l_WordType = Type.GetTypeFromCLSID(new Guid("000209FF-0000-0000-C000-000000000046"));
+                    MsWordInstance = (Microsoft.Office.Interop.Word.Application)Activator.CreateInstance(l_WordType);
+                    MsWordInstance.WindowBeforeDoubleClick += MsWordInstance_WindowBeforeDoubleClick;
+                    MsWordInstance.WindowBeforeRightClick += MsWordInstance_WindowBeforeRightClick;
+                    MsWordInstance.WindowSelectionChange += MsWordInstance_WindowSelectionChange;
+                    Documents = MsWordInstance.Documents;
+                    Document = Documents.Open(p_strFileName);
+                    m_ptrWordHandle = new IntPtr(Document.ActiveWindow.Hwnd);
+                    Initialize(ConfigurationSettings.GetProductName(), true);
+                }
+                OnProgressUpdate(100);
+            }
+            catch (Exception ex)
+            {
+                Common.LogFile.Error(ex.Message);
+                Common.LogFile.Error(ex.StackTrace);
+                throw new Exception("An error was encountered while generating a preview.");
             }
         }
 

@@ -3,8 +3,7 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using AzureScanner.CommonLibraries.Generics;
-using Common;
-using OfficeRecoveryUtilities;
+using OfficeRecoveryUIComponent.Common;
 
 namespace OfficeRecoveryUIComponent.Classes.Tree_FolderView
 {

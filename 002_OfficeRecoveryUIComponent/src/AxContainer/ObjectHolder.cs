@@ -136,12 +136,12 @@ namespace OfficeRecoveryUIComponent.AxContainer
         #region -- Methods --
 
         /// <summary>
-        /// An empty class name is passed rather than null, so the class has to match the empty
-        /// string too.
+        /// A null class name is passed, so a window of any class matches and only the caption is
+        /// compared.
         /// </summary>
         public static IntPtr FindWindow(string caption)
         {
-            return FindWindow(String.Empty, caption);
+            return FindWindow(null, caption);
         }
 
         public static IntPtr FindWindowByCaption(string caption)
@@ -280,7 +280,7 @@ namespace OfficeRecoveryUIComponent.AxContainer
                     SetWindowLong(f_ptrMsOfficeHandle, GWL_STYLE, lngStyle);
                     // This greys out the system menu's close command, so closing the embedded
                     // window cannot end the process underneath this control.
-                    EnableMenuItem(GetSystemMenu(f_ptrMsOfficeHandle, false), SC_CLOSE, 0x0020);
+                    EnableMenuItem(GetSystemMenu(f_ptrMsOfficeHandle, false), SC_CLOSE, MF_BYCOMMAND | MF_GRAYED);
                     // The flag value equals SWP_FRAMECHANGED as declared here, so Windows re-reads
                     // the style bits changed above. Without it the old caption and frame can stay
                     // drawn until the next frame change.

@@ -41,12 +41,13 @@ namespace OfficeRecoveryUIComponent.Classes.Tree_FolderView
                 {
                     IParentNode<object> objParent = parentData.GetValue(ScanParentProperty) as IParentNode<object>;
                     DependencyObject scanParent = parentData.GetValue(ScanParentProperty) as DependencyObject;
-                    // Mixed (null) children count as neither checked nor unchecked, so a parent
-                    // whose children are all mixed ends up false. No parent gives 0 and 0.
+                    // A mixed (null) child makes the parent mixed too, whatever its siblings are.
+                    // No parent gives 0, 0 and 0.
                     int nTotalChecked = objParent?.GetChildrenNodes()?.Where(x => GetIsChecked(x as DependencyObject) == true).Count() ?? 0;
                     int nTotalUnChecked = objParent?.GetChildrenNodes()?.Where(x => GetIsChecked(x as DependencyObject) == false).Count() ?? 0;
+                    int nTotalMixed = objParent?.GetChildrenNodes()?.Where(x => GetIsChecked(x as DependencyObject) == null).Count() ?? 0;
                     // Example: 2 checked and 1 unchecked child gives null; 3 checked gives true.
-                    if (nTotalChecked > 0 && nTotalUnChecked > 0)
+                    if ((nTotalChecked > 0 && nTotalUnChecked > 0) || nTotalMixed > 0)
                     {
                         SetIsChecked(scanParent, null);
                     }

@@ -182,8 +182,8 @@ namespace OfficeRecoveryUIComponent.AxContainer
 
             if (p_strProductName.Contains("PowerPoint") || p_strProductName.Contains("PPTX"))
             {
-                var l_ExcelType = Type.GetTypeFromCLSID(new Guid("91493441-5A91-11CF-8700-00AA0060263B"));
-                MsPowerPointInstance = (Microsoft.Office.Interop.PowerPoint.Application)Activator.CreateInstance(l_ExcelType);
+                var l_PowerPointType = Type.GetTypeFromCLSID(new Guid("91493441-5A91-11CF-8700-00AA0060263B"));
+                MsPowerPointInstance = (Microsoft.Office.Interop.PowerPoint.Application)Activator.CreateInstance(l_PowerPointType);
                 MsPowerPointInstance.WindowState = Microsoft.Office.Interop.PowerPoint.PpWindowState.ppWindowMaximized;
                 MsPowerPointInstance.Visible = Microsoft.Office.Core.MsoTriState.msoTrue;
                 m_ptrPptHandle = new IntPtr(MsPowerPointInstance.HWND);

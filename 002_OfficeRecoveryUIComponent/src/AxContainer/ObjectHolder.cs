@@ -281,10 +281,9 @@ namespace OfficeRecoveryUIComponent.AxContainer
                     // This greys out the system menu's close command, so closing the embedded
                     // window cannot end the process underneath this control.
                     EnableMenuItem(GetSystemMenu(f_ptrMsOfficeHandle, false), SC_CLOSE, MF_BYCOMMAND | MF_GRAYED);
-                    // The flag value equals SWP_FRAMECHANGED as declared here, so Windows re-reads
-                    // the style bits changed above. Without it the old caption and frame can stay
-                    // drawn until the next frame change.
-                    SetWindowPos(f_ptrMsOfficeHandle, new IntPtr(0), 0, 0, Width, Height, 0x0020);
+                    // SWP_FRAMECHANGED makes Windows re-read the style bits changed above. Without
+                    // it the old caption and frame can stay drawn until the next frame change.
+                    SetWindowPos(f_ptrMsOfficeHandle, IntPtr.Zero, 0, 0, Width, Height, SWP_FRAMECHANGED);
                     // Sends keystrokes with SendWait to whichever window has focus, and blocks
                     // until they are processed.
                     System.Windows.Forms.SendKeys.SendWait("1{BACKSPACE}{ESC}");
@@ -871,7 +870,7 @@ namespace OfficeRecoveryUIComponent.AxContainer
                             // Moving to 0,0 with the control's current size fills the client area.
                             // The handle check skips resizes that happen before Initialize has
                             // captured a window.
-                            SetWindowPos(m_ptrExcelHandle, new IntPtr(0), 0, 0, Width, Height, SWP_NOACTIVATE);
+                            SetWindowPos(m_ptrExcelHandle, IntPtr.Zero, 0, 0, Width, Height, SWP_NOACTIVATE);
                         }
                     }));
                 }
@@ -881,7 +880,7 @@ namespace OfficeRecoveryUIComponent.AxContainer
                     {
                         if (m_ptrPptHandle != IntPtr.Zero)
                         {
-                            SetWindowPos(m_ptrPptHandle, new IntPtr(0), 0, 0, Width, Height, SWP_NOACTIVATE);
+                            SetWindowPos(m_ptrPptHandle, IntPtr.Zero, 0, 0, Width, Height, SWP_NOACTIVATE);
                         }
                     }));
                 }

@@ -242,22 +242,22 @@ namespace OfficeRecoveryUIComponent.AxContainer
         {
             try
             {
-                int lngStyle = 0;
-                IntPtr f_ptrMsOfficeHandle = IntPtr.Zero;
+                int l_intStyle = 0;
+                IntPtr l_ptrMsOfficeHandle = IntPtr.Zero;
                 if (p_strProductName.Contains("Excel") || p_strProductName.Contains("XLSX"))
                 {
                     MsExcelInstance.WindowState = Microsoft.Office.Interop.Excel.XlWindowState.xlMaximized;
-                    f_ptrMsOfficeHandle = m_ptrExcelHandle;
+                    l_ptrMsOfficeHandle = m_ptrExcelHandle;
                 }
                 else if (p_strProductName.Contains("PowerPoint") || p_strProductName.Contains("PPTX"))
                 {
                     MsPowerPointInstance.WindowState = Microsoft.Office.Interop.PowerPoint.PpWindowState.ppWindowMaximized;
-                    f_ptrMsOfficeHandle = m_ptrPptHandle;
+                    l_ptrMsOfficeHandle = m_ptrPptHandle;
                 }
                 else if (p_strProductName.Contains("Word") || p_strProductName.Contains("DOCX"))
                 {
                     MsWordInstance.WindowState = Microsoft.Office.Interop.Word.WdWindowState.wdWindowStateMaximize;
-                    f_ptrMsOfficeHandle = m_ptrWordHandle;
+                    l_ptrMsOfficeHandle = m_ptrWordHandle;
                 }
                 // Win32 calls touching this control's Handle are marshalled to the WPF
                 // application's dispatcher thread. This needs System.Windows.Application.Current
@@ -267,23 +267,23 @@ namespace OfficeRecoveryUIComponent.AxContainer
                     // Reparenting must come before the style edits and resizing, because the
                     // position given to SetWindowPos is then taken relative to this control's
                     // client area.
-                    SetParent(f_ptrMsOfficeHandle, Handle);
+                    SetParent(l_ptrMsOfficeHandle, Handle);
                     // The current style is read first and bits are only cleared, so any other
                     // style flags the office window relies on are kept.
-                    lngStyle = GetWindowLong(f_ptrMsOfficeHandle, GWL_STYLE);
-                    lngStyle &= ~(WS_CAPTION);
-                    lngStyle &= ~(WS_SIZEBOX);
-                    lngStyle &= ~(WS_SYSMENU);
-                    lngStyle &= ~(WS_MINIMIZEBOX);
-                    lngStyle &= ~(WS_MAXIMIZEBOX);
-                    lngStyle &= ~(WS_THICKFRAME);
-                    SetWindowLong(f_ptrMsOfficeHandle, GWL_STYLE, lngStyle);
+                    l_intStyle = GetWindowLong(l_ptrMsOfficeHandle, GWL_STYLE);
+                    l_intStyle &= ~(WS_CAPTION);
+                    l_intStyle &= ~(WS_SIZEBOX);
+                    l_intStyle &= ~(WS_SYSMENU);
+                    l_intStyle &= ~(WS_MINIMIZEBOX);
+                    l_intStyle &= ~(WS_MAXIMIZEBOX);
+                    l_intStyle &= ~(WS_THICKFRAME);
+                    SetWindowLong(l_ptrMsOfficeHandle, GWL_STYLE, l_intStyle);
                     // This greys out the system menu's close command, so closing the embedded
                     // window cannot end the process underneath this control.
-                    EnableMenuItem(GetSystemMenu(f_ptrMsOfficeHandle, false), SC_CLOSE, MF_BYCOMMAND | MF_GRAYED);
+                    EnableMenuItem(GetSystemMenu(l_ptrMsOfficeHandle, false), SC_CLOSE, MF_BYCOMMAND | MF_GRAYED);
                     // SWP_FRAMECHANGED makes Windows re-read the style bits changed above. Without
                     // it the old caption and frame can stay drawn until the next frame change.
-                    SetWindowPos(f_ptrMsOfficeHandle, IntPtr.Zero, 0, 0, Width, Height, SWP_FRAMECHANGED);
+                    SetWindowPos(l_ptrMsOfficeHandle, IntPtr.Zero, 0, 0, Width, Height, SWP_FRAMECHANGED);
                     // Sends keystrokes with SendWait to whichever window has focus, and blocks
                     // until they are processed.
                     System.Windows.Forms.SendKeys.SendWait("1{BACKSPACE}{ESC}");

@@ -618,10 +618,10 @@ namespace OfficeRecoveryUIComponent.AxContainer
                 if (Document != null)
                 {
                     Microsoft.Office.Interop.Word._Document l_wordDocument = Document;
-                    object noSave = Type.Missing;
+                    object saveChanges = Type.Missing;
                     object originalFormat = Type.Missing;
                     object routeDocument = Type.Missing;
-                    l_wordDocument.Close(ref noSave, ref originalFormat, ref routeDocument);
+                    l_wordDocument.Close(ref saveChanges, ref originalFormat, ref routeDocument);
                 }
             }
             catch (Exception ex)
@@ -785,10 +785,10 @@ namespace OfficeRecoveryUIComponent.AxContainer
                 if (Document != null)
                 {
                     Microsoft.Office.Interop.Word._Document l_wordDocument = Document;
-                    object noSave = Type.Missing;
+                    object saveChanges = Type.Missing;
                     object originalFormat = Type.Missing;
                     object routeDocument = Type.Missing;
-                    l_wordDocument.Close(ref noSave, ref originalFormat, ref routeDocument);
+                    l_wordDocument.Close(ref saveChanges, ref originalFormat, ref routeDocument);
                 }
             }
             catch (Exception ex)
@@ -813,8 +813,8 @@ namespace OfficeRecoveryUIComponent.AxContainer
                     Microsoft.Office.Interop.Word._Application l_wordApplication = MsWordInstance;
                     object originalFormat = Type.Missing;
                     object routeDocument = Type.Missing;
-                    object noSave = Type.Missing;
-                    l_wordApplication.Quit(ref originalFormat, ref routeDocument, ref noSave);
+                    object saveChanges = Type.Missing;
+                    l_wordApplication.Quit(ref saveChanges, ref originalFormat, ref routeDocument);
                     Marshal.ReleaseComObject(MsWordInstance);
                     GC.Collect();
                     GC.WaitForPendingFinalizers();

@@ -154,7 +154,7 @@ namespace OfficeRecoveryUIComponent.AxContainer
             // The caller's culture is saved before being replaced, and the Close* methods put it
             // back. If Initialize runs twice without a close in between, the saved value becomes
             // en-US and the original culture is lost.
-            ThreadCulture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            ThreadCulture = Thread.CurrentThread.CurrentCulture;
             // Office automation runs under en-US on this thread from here until one of the Close*
             // methods restores ThreadCulture.
             Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
@@ -286,7 +286,7 @@ namespace OfficeRecoveryUIComponent.AxContainer
                     SetWindowPos(l_ptrMsOfficeHandle, IntPtr.Zero, 0, 0, Width, Height, SWP_FRAMECHANGED);
                     // Sends keystrokes with SendWait to whichever window has focus, and blocks
                     // until they are processed.
-                    System.Windows.Forms.SendKeys.SendWait("1{BACKSPACE}{ESC}");
+                    SendKeys.SendWait("1{BACKSPACE}{ESC}");
                 }));
             }
             catch (Exception ex)
@@ -389,7 +389,7 @@ namespace OfficeRecoveryUIComponent.AxContainer
                             Marshal.ReleaseComObject(WorkBook);
                         }
                         WorkBook = WorkBooks.Open(p_strFileName);
-                        System.Windows.Forms.SendKeys.SendWait("1{BACKSPACE}{ESC}");
+                        SendKeys.SendWait("1{BACKSPACE}{ESC}");
                     }
                     catch (Exception ex1)
                     {

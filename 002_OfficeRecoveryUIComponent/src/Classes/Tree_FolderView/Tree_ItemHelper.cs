@@ -25,7 +25,6 @@ namespace OfficeRecoveryUIComponent.Classes.Tree_FolderView
             try
             {
                 IParentNode<object> dataItem = p_dependencyObject as IParentNode<object>;
-                DependencyObject parentData = p_dependencyObject;
                 // A null new value (mixed) is never pushed down, so children keep their own
                 // states; only true or false cascades.
                 if (dataItem != null && p_PropertyArgs.NewValue != null)
@@ -37,10 +36,10 @@ namespace OfficeRecoveryUIComponent.Classes.Tree_FolderView
                 }
                 // Setting the parent re-enters this handler for the parent, so the recount climbs
                 // level by level to the root.
-                if (parentData != null)
+                if (p_dependencyObject != null)
                 {
-                    IParentNode<object> objParent = parentData.GetValue(ScanParentProperty) as IParentNode<object>;
-                    DependencyObject scanParent = parentData.GetValue(ScanParentProperty) as DependencyObject;
+                    IParentNode<object> objParent = p_dependencyObject.GetValue(ScanParentProperty) as IParentNode<object>;
+                    DependencyObject scanParent = p_dependencyObject.GetValue(ScanParentProperty) as DependencyObject;
                     // A mixed (null) child makes the parent mixed too, whatever its siblings are.
                     // No parent gives 0, 0 and 0.
                     int nTotalChecked = objParent?.GetChildrenNodes()?.Where(x => GetIsChecked(x as DependencyObject) == true).Count() ?? 0;

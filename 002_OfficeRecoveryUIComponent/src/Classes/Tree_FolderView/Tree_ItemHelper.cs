@@ -38,8 +38,8 @@ namespace OfficeRecoveryUIComponent.Classes.Tree_FolderView
                 // level by level to the root.
                 if (p_dependencyObject != null)
                 {
-                    IParentNode<object> objParent = p_dependencyObject.GetValue(ScanParentProperty) as IParentNode<object>;
-                    DependencyObject scanParent = p_dependencyObject.GetValue(ScanParentProperty) as DependencyObject;
+                    IParentNode<object> objParent = GetParent(p_dependencyObject) as IParentNode<object>;
+                    DependencyObject scanParent = GetParent(p_dependencyObject) as DependencyObject;
                     // A mixed (null) child makes the parent mixed too, whatever its siblings are.
                     // No parent gives 0, 0 and 0.
                     int nTotalChecked = objParent?.GetChildrenNodes()?.Where(x => GetIsChecked(x as DependencyObject) == true).Count() ?? 0;
